@@ -25,7 +25,7 @@ namespace Template.DalmevanHelper
 
         public void Show(bool show = true)
         {
-           
+            canvasCrossPromo.gameObject.SetActive(show);
         }
         
         /// <summary>

@@ -1,0 +1,9 @@
+namespace DallaVo.Ui
+{
+    /// <summary>
+    /// Node standing for a panel.
+    /// </summary>
+    public class UiDataStorageNodePanel : UiDataStorageNode
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DallaVo.Ui
+{
+    /// <summary>
+    /// Node standing for a text.
+    /// </summary>
+    public class UiDataStorageNodeText : UiDataStorageNode
+    {
+    }
+}
