@@ -18,11 +18,11 @@ namespace DallaVo.Ui
         public string AssignedText => text;
 
         /// <summary>
-        /// Without a converter the key itself is the text.
+        /// Without a converter or a key, the key itself is the text.
         /// </summary>
         public void Initialise(Func<string, string> converter)
         {
-            text = converter != null ? converter(key) : key;
+            text = converter != null && Assigned ? converter(key) : key;
         }
     }
 }

@@ -50,6 +50,7 @@ namespace DallaVo.Ui
             base.RemapReferences(referenceMap);
 
             displayText = referenceMap.Remap(displayText);
+            titleText = referenceMap.Remap(titleText);
         }
 		
 		public string FormattedText
