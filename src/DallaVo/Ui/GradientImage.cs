@@ -63,5 +63,14 @@ namespace DallaVo.Ui
             defaultMaterial.SetColor("_Color", primaryTint);
             defaultMaterial.SetColor("_SecondaryColor", secondaryTint);
         }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+
+            // The clone belongs to this image alone
+            if (clonedMaterial != null)
+                Destroy(clonedMaterial);
+        }
     }
 }

@@ -30,9 +30,9 @@ namespace DallaVo.Ui
 
             // Calculate the displacement vector
             var posDif = target.center - origin.center;
-            // The swapped components give a sideways push that grows with distance, which bends
-            // the path when displacement is not zero.
-            var forward = new Vector2(posDif.y, posDif.x) * displacement;
+            // The perpendicular gives a sideways push that grows with distance, which bends the
+            // path when displacement is not zero.
+            var forward = new Vector2(-posDif.y, posDif.x) * displacement;
             
             // Make sure the framerate scales
             float originalToTargetLerp = (1 - Mathf.Pow(smoothing, Time.deltaTime));

@@ -258,7 +258,7 @@ namespace DallaVo.Ui
                 if (!base.text.Equals(value))
                 {
                     if (EnsureInitialised() && bestFitFontGroup != null)
-                        RefreshBestFit(value);
+                        RefreshBestFit(value ?? string.Empty);
 
                     base.text = value;
                 }
