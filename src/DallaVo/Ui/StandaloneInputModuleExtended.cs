@@ -69,7 +69,7 @@ namespace DallaVo.Ui
         private List<TouchUiInteractionInfo> uiInteractionTouches;
 
         /// <summary>
-        /// Unused by the shown code.
+        /// Unused here.
         /// </summary>
         int TotalMaxTouches
         {

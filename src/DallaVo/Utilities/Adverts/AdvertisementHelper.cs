@@ -19,7 +19,7 @@ namespace DallaVo.Utilities.Adverts
             {
                 // Any exception thrown by the callback is caught and discarded, so a failing
                 // listener never propagates into the ad system or the caller. The method name is
-                // not used in the shown code.
+                // not used here.
                 try
                 {
                     action();
