@@ -173,8 +173,7 @@ namespace DallaVo.Ui
 
             foreach (Font font in fontList)
             {
-                var fs = font.fontSize;
-                if (CompareFontToExtents(generator, font, fs, newText, extents) < 0) // Too small
+                if (CompareFontToExtents(generator, font, font.fontSize, newText, extents) < 0) // Too small
                 {
                     lastBestFont = font;
                 }
@@ -235,8 +234,7 @@ namespace DallaVo.Ui
         {
             if (cachedTextGeneratorForBestFit == null)
             {
-                var length = newText.Length;
-                cachedTextGeneratorForBestFit = new TextGenerator(length);
+                cachedTextGeneratorForBestFit = new TextGenerator(newText.Length);
             }
 
             RefreshBestFit(cachedTextGeneratorForBestFit, newText);
