@@ -92,7 +92,7 @@ namespace DallaVo.Ui
         {
             if (adjustScaleFromPhysicalScreenSize)
             {
-                float a = 0;
+                float resolutionScaleFactor = 0;
                 // Uses the raw screen pixels, not the ScreenResolution property.
                 Vector2 screenSize = new Vector2(Screen.width, Screen.height);
 
@@ -109,21 +109,21 @@ namespace DallaVo.Ui
                             float logWidth = Mathf.Log(screenSize.x / m_ReferenceResolution.x, kLogBase);
                             float logHeight = Mathf.Log(screenSize.y / m_ReferenceResolution.y, kLogBase);
                             float logWeightedAverage = Mathf.Lerp(logWidth, logHeight, m_MatchWidthOrHeight);
-                            a = Mathf.Pow(kLogBase, logWeightedAverage);
+                            resolutionScaleFactor = Mathf.Pow(kLogBase, logWeightedAverage);
                             break;
                         }
                     case ScreenMatchMode.Expand:
                         {
                             // Expand takes the smaller ratio so the whole reference area fits. For
                             // example, 2160x1080 against 1080x1920 gives min(2, 0.5625) = 0.5625.
-                            a = Mathf.Min(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
+                            resolutionScaleFactor = Mathf.Min(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
                             break;
                         }
                     case ScreenMatchMode.Shrink:
                         {
                             // Shrink takes the larger ratio so the reference area covers the
                             // screen.
-                            a = Mathf.Max(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
+                            resolutionScaleFactor = Mathf.Max(screenSize.x / m_ReferenceResolution.x, screenSize.y / m_ReferenceResolution.y);
                             break;
                         }
                 }
@@ -131,12 +131,11 @@ namespace DallaVo.Ui
                 float inches = PhysicalScreenSizeInInches;
                 // Outside the keyframe range the curve holds its end value, so sizes beyond the
                 // minimum or maximum keep that multiplier.
-                float multiplier = scaleScreenSizeCurve.Evaluate(inches);
-                float screenSizeMultiplier = multiplier;
+                float screenSizeMultiplier = scaleScreenSizeCurve.Evaluate(inches);
 
                 // For example, a resolution factor of 2 and a curve value of 0.8 give a scale
                 // factor of 1.6.
-                base.SetScaleFactor(screenSizeMultiplier * a);
+                base.SetScaleFactor(screenSizeMultiplier * resolutionScaleFactor);
                 base.SetReferencePixelsPerUnit(m_ReferencePixelsPerUnit);
             }
             else

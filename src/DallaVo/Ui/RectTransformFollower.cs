@@ -32,13 +32,13 @@ namespace DallaVo.Ui
             var posDif = target.center - origin.center;
             // The perpendicular gives a sideways push that grows with distance, which bends the
             // path when displacement is not zero.
-            var forward = new Vector2(-posDif.y, posDif.x) * displacement;
+            var sidewaysPush = new Vector2(-posDif.y, posDif.x) * displacement;
             
             // Make sure the framerate scales
             float originalToTargetLerp = (1 - Mathf.Pow(smoothing, Time.deltaTime));
             
             // Add the displacement to the center
-            origin.center += forward * originalToTargetLerp;
+            origin.center += sidewaysPush * originalToTargetLerp;
             
             var lerpedRectangle = RectHelper.Lerp(origin, target, originalToTargetLerp);
             

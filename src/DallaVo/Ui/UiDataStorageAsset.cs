@@ -53,22 +53,22 @@ namespace DallaVo.Ui
             UiDataStorageNode clone = Instantiate(original);
 
             string typeName = nodeType.Name;
-            if (!nodeMap.TryGetValue(typeName, out DataStorageNode[] createNode))
+            if (!nodeMap.TryGetValue(typeName, out DataStorageNode[] typeNodes))
             {
-                createNode = new DataStorageNode[] { clone };
+                typeNodes = new DataStorageNode[] { clone };
             }
             else
             {
                 // The array is rebuilt one larger rather than grown in place; adding n nodes of
                 // one type copies about n²/2 entries in total.
-                DataStorageNode[] newCreateNode = new DataStorageNode[createNode.Length + 1];
-                Array.Copy(createNode, newCreateNode, createNode.Length);
+                DataStorageNode[] newTypeNodes = new DataStorageNode[typeNodes.Length + 1];
+                Array.Copy(typeNodes, newTypeNodes, typeNodes.Length);
 
-                newCreateNode[createNode.Length] = clone;
-                createNode = newCreateNode;
+                newTypeNodes[typeNodes.Length] = clone;
+                typeNodes = newTypeNodes;
             }
 
-            nodeMap[typeName] = createNode;
+            nodeMap[typeName] = typeNodes;
 
             clone.asset = this;
             clone.customIdentifier = customIdentifier;
@@ -87,8 +87,8 @@ namespace DallaVo.Ui
         {
             string typeName = nodeType.Name;
 
-            DataStorageNode[] createNode = nodeMap[typeName];
-            if (createNode.Length == 1)
+            DataStorageNode[] typeNodes = nodeMap[typeName];
+            if (typeNodes.Length == 1)
             {
                 nodeMap.Remove(typeName);
             }
@@ -96,18 +96,18 @@ namespace DallaVo.Ui
             {
                 // Assumes the node occurs exactly once in the array; otherwise the new array
                 // overflows or keeps an empty slot.
-                DataStorageNode[] newCreateNode = new DataStorageNode[createNode.Length - 1];
+                DataStorageNode[] newTypeNodes = new DataStorageNode[typeNodes.Length - 1];
                 int index = 0;
 
-                foreach (DataStorageNode child in createNode)
+                foreach (DataStorageNode child in typeNodes)
                 {
                     if (child != node)
                     {
-                        newCreateNode[index++] = child;
+                        newTypeNodes[index++] = child;
                     }
                 }
 
-                nodeMap[typeName] = newCreateNode;
+                nodeMap[typeName] = newTypeNodes;
             }
 
             // The node is detached from the map before its removal and shutdown hooks run, then
